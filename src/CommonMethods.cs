@@ -1,0 +1,26 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace FT.GenericBL
+{
+    public static class CommonMethods
+    {
+        //Decrypts base64 TripleDES text (key: MD5 of the key text, ECB, PKCS7) into UTF-8 text
+        public static string DecryptTDES(string text, string key)
+        {
+            byte[] cipherBytes = Convert.FromBase64String(text);
+            using (MD5 md5 = MD5.Create())
+            using (TripleDES tdes = TripleDES.Create())
+            {
+                tdes.Key = md5.ComputeHash(Encoding.UTF8.GetBytes(key));
+                tdes.Mode = CipherMode.ECB;
+                tdes.Padding = PaddingMode.PKCS7;
+                using (ICryptoTransform decryptor = tdes.CreateDecryptor())
+                {
+                    return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(cipherBytes, 0, cipherBytes.Length));
+                }
+            }
+        }
+    }
+}
