@@ -161,6 +161,7 @@ public partial class FrontEnd_ExchangeTime : System.Web.UI.Page
                 else
                 {
                     strRes = "No record found";
+                    Page.Response.Write(strRes);
                 }
                 
            }
