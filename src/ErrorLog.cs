@@ -12,11 +12,12 @@ namespace FT.GenericBL
         public static void WriteLog(string page, string step, string text)
         {
             string logDir = Path.Combine(HttpRuntime.AppDomainAppPath, "Logs");
-            string line = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "\t" + page + "\t" + step + "\t" + text + Environment.NewLine;
+            DateTime now = DateTime.Now;
+            string line = now.ToString("yyyy-MM-dd HH:mm:ss.fff") + "\t" + page + "\t" + step + "\t" + text + Environment.NewLine;
             lock (logLock)
             {
                 Directory.CreateDirectory(logDir);
-                File.AppendAllText(Path.Combine(logDir, "Log_" + DateTime.Now.ToString("yyyyMMdd") + ".txt"), line);
+                File.AppendAllText(Path.Combine(logDir, "Log_" + now.ToString("yyyyMMdd") + ".txt"), line);
             }
         }
     }
