@@ -115,12 +115,12 @@ public partial class FrontEnd_ExchangeTime : System.Web.UI.Page
                 
                 if (nvQS["colsep"] != null)
                 {
-                    colsep = nvQS["colsep"].Trim();
+                    colsep = nvQS["colsep"];
                 }
 
                 if (nvQS["rowsep"] != null)
                 {
-                    rowsep = nvQS["rowsep"].Trim();
+                    rowsep = nvQS["rowsep"];
                 }
                 string[] arrColSeq = colSeq.Trim().Split('|');
                 if (arrColSeq.Length > 0)
