@@ -48,13 +48,13 @@ public partial class FrontEnd_ExchangeTime : System.Web.UI.Page
         {
             try
             {
-                string type = Convert.ToString(Request.QueryString["type"]);
+                string type = Request.QueryString["type"];
                 if (type == "1" || type == "2")
                 {
                     
                     if (Request.QueryString["enct"] != null)
                     {
-                        string reqStr = Convert.ToString(Request.QueryString["enct"]);
+                        string reqStr = Request.QueryString["enct"];
                         if (type == "1")
                         {
                             string cQueryString = string.Empty;
@@ -127,7 +127,7 @@ public partial class FrontEnd_ExchangeTime : System.Web.UI.Page
                 {
                     for (int i = 0; i < arrColSeq.Length; i++)
                     {
-                        dtNew.Columns.Add(arrColSeq[i].Trim().ToString());
+                        dtNew.Columns.Add(arrColSeq[i].Trim());
                     }
                 }
 
@@ -149,12 +149,12 @@ public partial class FrontEnd_ExchangeTime : System.Web.UI.Page
                         dtNew.Rows.Add(dr);
                         for (int j = 0; j < arrColSeq.Length; j++)
                         {
-                                dtNew.Rows[i][arrColSeq[j].Trim().ToString()] = dsRes.Tables[0].Rows[i][arrColSeq[j].Trim().ToString()];
+                                dtNew.Rows[i][arrColSeq[j].Trim()] = dsRes.Tables[0].Rows[i][arrColSeq[j].Trim()];
                             
                         }
                     }
                     //Convert the Datatable into string
-                    strRes = ProcessDataTable(dtNew, Convert.ToString(colsep), Convert.ToString(rowsep));
+                    strRes = ProcessDataTable(dtNew, colsep, rowsep);
                     Page.Response.Write(strRes);
                     return true;
                 }
